@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LoseTrigger : MonoBehaviour {
+    void OnTriggerEnter(Collider col){
+
+    }
+}
