@@ -63,7 +63,7 @@ public class LockedDoor : MonoBehaviour {
             FlurryAnalytics.logEvent("door " + TAG + " locked at " + SceneManager.GetActiveScene().name);
         } else {
             // A door that was just unlocked plays UnlockSound instead of the open or close clip.
-            Source.clip = open ? OpenSound : CloseSound;
+            Source.clip = open ? CloseSound : OpenSound;
             if (unlock) {
                 Source.clip = UnlockSound;
             }

@@ -67,8 +67,7 @@ public class TakeSensor : MonoBehaviour
         var current = GetCurrentObject();
         if (current != null && current.GetComponent<Key>() != null && current.GetComponent<Key>().Code != code)
         {
-            // The loop does not break, so a second matching key also swaps, undoing the first
-            // swap.
+            // The loop stops at the first matching key, so each item keeps one slot.
             for (int i = 0; i < _inventory.Count - 1; i++)
             {
                 var obj = _inventory[i].gameObject;
@@ -77,6 +76,7 @@ public class TakeSensor : MonoBehaviour
                 {
                     _inventory[i] = current.transform;
                     _inventory[_inventory.Count - 1] = obj.transform;
+                    break;
                 }
             }
         }
