@@ -181,7 +181,7 @@ public class PlayerTests : World
         Take.Take();
         Use.Use();
         Assert.True(door.Locked);
-        Assert.Equal(2, Log.Split("door front locked at Level").Length - 1);
+        Assert.Equal(2, Logged("door front locked at Level"));
 
         var key = KeyItem(7, 4);
         Take.Take();

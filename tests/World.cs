@@ -32,6 +32,11 @@ public abstract class World : IDisposable
 
     protected string Log { get { return log.ToString(); } }
 
+    protected int Logged(string text)
+    {
+        return Log.Split(text).Length - 1;
+    }
+
     protected static void Run(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds / 0.02f); i++)
