@@ -53,7 +53,6 @@ useSensor.TakeSensor = takeSensor;
 var neighbourObject = Make("Neighbour", 0, 0, 30);
 neighbourObject.tag = "Neighbour";
 neighbourObject.transform.localRotation = Quaternion.Euler(0, 180, 0);
-neighbourObject.SetActive(false);
 AddCollider(neighbourObject, 1, true);
 neighbourObject.AddComponent<NavMeshAgent>();
 neighbourObject.AddComponent<Animator>();
@@ -67,7 +66,6 @@ voice.Source = neighbourObject.AddComponent<AudioSource>();
 voice.NeighborSpotted = new AudioClip { name = "spotted" };
 voice.NeighborLaughing = new AudioClip { name = "laughing" };
 voice.NeighborStopSounds = new[] { new AudioClip { name = "hm" } };
-neighbourObject.SetActive(true);
 
 var game = Make("GameController", 0, 0, 0).AddComponent<GameController>();
 game.Player = player.transform;

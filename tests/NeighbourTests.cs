@@ -149,7 +149,9 @@ public class NeighbourTests : World
         Assert.Equal(-apart.normalized.z, character.transform.forward.z, 3);
         Assert.Equal(0, fade.Image.color.a);
 
-        Run(2);
+        Run(1.5f);
+        Assert.InRange(fade.Image.color.a, 0.3f, 0.8f);
+        Run(0.5f);
         Assert.True(fade.Image.color.a >= 0.99f);
         Assert.DoesNotContain("Adsetus: ad shown", Log);
         Run(1);
@@ -157,7 +159,9 @@ public class NeighbourTests : World
         Assert.Contains("advers" + Environment.NewLine + "Adsetus: ad shown", Log);
         Assert.True(character.GetComponent<CharacterController>().enabled && character.GetComponent<FirstPersonController>().enabled);
         Assert.True(character.GetComponent<CapsuleCollider>().enabled);
-        Run(1.1f);
+        Run(0.5f);
+        Assert.InRange(fade.Image.color.a, 0.3f, 0.7f);
+        Run(0.6f);
         Assert.True(fade.Image.color.a <= 0);
         Assert.True(agent.velocity.magnitude > 0);
     }

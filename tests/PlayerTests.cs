@@ -57,16 +57,16 @@ public class PlayerTests : World
     {
         Sensor();
         var tv = Usable("TV", 3);
-        var sound = tv.AddComponent<AudioSource>();
-        tv.AddComponent<Television>();
+        tv.AddComponent<AudioSource>();
+        var television = tv.AddComponent<Television>();
         Use.Use();
-        Assert.Contains("use sensor" + Environment.NewLine + "TV", Log);
+        Assert.False(television.isOn);
         tv.layer = 0;
         Use.Use();
         tv.layer = LayerMask.NameToLayer("Usable");
         tv.transform.position = new Vector3(3, 1, 3);
         Use.Use();
-        Assert.False(sound.isPlaying);
+        Assert.False(television.isOn);
     }
 
     [Fact]
@@ -118,7 +118,9 @@ public class PlayerTests : World
         mailbox.CloseSound = new AudioClip();
         Use.Use();
         Assert.Same(mailbox.OpenSound, mailbox.Source.clip);
-        Run(0.6f);
+        Run(0.2f);
+        Assert.NotEqual(Quaternion.Euler(mailbox.OpenedXAngle, 0, 0), mailbox.Root.localRotation);
+        Run(0.4f);
         Assert.Equal(Quaternion.Euler(mailbox.OpenedXAngle, 0, 0), mailbox.Root.localRotation);
         Use.Use();
         Assert.Same(mailbox.CloseSound, mailbox.Source.clip);
