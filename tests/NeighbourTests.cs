@@ -95,6 +95,17 @@ public class NeighbourTests : World
     }
 
     [Fact]
+    public void ChasedPlayerWhoCannotBeReachedIsLost()
+    {
+        Level(10);
+        Run(0.2f);
+        Make("Locked door", 0, 0, 5).AddComponent<NavMeshObstacle>();
+        Run(0.2f);
+        Assert.False(neighbour.IsRunning);
+        Assert.Equal(new[] { EventID.SpottedByNeighbor, EventID.LostPlayer }, events);
+    }
+
+    [Fact]
     public void PlayerBehindAWallOrBeyondTheRangeIsNotSeen()
     {
         Level(10);
