@@ -177,13 +177,22 @@ public class NeighbourTests : World
         Assert.True(agent.velocity.magnitude > 0);
     }
 
-    LockedDoor DoorOnTheWay(bool locked, bool open)
+    /// <summary>
+    /// The neighbour's agent alone, on its way from the origin to z = 10.
+    /// </summary>
+    GameObject WalkingNeighbour()
     {
         var o = Make("Neighbour", 0, 0, 0);
         o.tag = "Neighbour";
         AddCollider(o, 0.5f);
         agent = o.AddComponent<NavMeshAgent>();
         agent.destination = new Vector3(0, 0, 10);
+        return o;
+    }
+
+    LockedDoor DoorOnTheWay(bool locked, bool open)
+    {
+        WalkingNeighbour();
         var door = Make("Door", 2, 0, 3).AddComponent<LockedDoor>();
         door.Hinge = door.transform;
         door.Locked = locked;
@@ -225,11 +234,7 @@ public class NeighbourTests : World
     [Fact]
     public void PointOfInterestHoldsTheNeighbourWhoSaysSomething()
     {
-        var o = Make("Neighbour", 0, 0, 0);
-        o.tag = "Neighbour";
-        AddCollider(o, 0.5f);
-        agent = o.AddComponent<NavMeshAgent>();
-        agent.destination = new Vector3(0, 0, 10);
+        var o = WalkingNeighbour();
         var voice = o.AddComponent<NeighborSounds>();
         voice.Source = o.AddComponent<AudioSource>();
         voice.NeighborStopSounds = new[] { new AudioClip(), new AudioClip() };

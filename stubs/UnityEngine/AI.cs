@@ -52,7 +52,7 @@ namespace UnityEngine.AI
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
         {
             var way = Flat(targetPosition);
-            foreach (var obstacle in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<NavMeshObstacle>()).Where(o => o.enabled))
+            foreach (var obstacle in Engine.Active<NavMeshObstacle>().Where(o => o.enabled))
             {
                 var toObstacle = Flat(obstacle.transform.position);
                 float along = Mathf.Clamp01(Vector3.Dot(toObstacle, way) / System.Math.Max(Vector3.Dot(way, way), 1e-6f));

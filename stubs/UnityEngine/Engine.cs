@@ -165,7 +165,7 @@ namespace UnityEngine
             return behaviour && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
         }
 
-        static T[] Active<T>()
+        internal static T[] Active<T>()
         {
             return Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToArray();
         }
