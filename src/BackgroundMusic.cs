@@ -41,7 +41,7 @@ public class BackgroundMusic : MonoBehaviour, IEventListener
     /// </summary>
     void OnSpottedByNeighbor(EventArgs args)
     {
-        Source.Stop();
+        Source.Pause();
         enabled = false;
         GetComponent<Collider>().enabled = false;
     }

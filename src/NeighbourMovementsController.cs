@@ -106,9 +106,7 @@ public class NeighbourMovementsController : MonoBehaviour, IEventListener
 
     void UpdateAnimator()
     {
-        // Only the z velocity in world space feeds the animation, so motion mostly along x gives a
-        // low Speed.
-        _anim.SetFloat("Speed", Mathf.Abs(_agent.velocity.z));
+        _anim.SetFloat("Speed", _agent.velocity.magnitude);
     }
 
     void UpdateTarget()
@@ -257,7 +255,7 @@ public class NeighbourMovementsController : MonoBehaviour, IEventListener
 
         do
         {
-            obj.position = Vector3.Slerp(obj.position, position, t);
+            obj.position = Vector3.Lerp(obj.position, position, t);
             t += Time.deltaTime * 1.0f;
             yield return new WaitForEndOfFrame();
         } while (t < 1.0f);

@@ -134,9 +134,8 @@ public class Wardrobe : MonoBehaviour, IEventListener {
     IEnumerator MoveTowards(Transform obj, Vector3 position) {
         float t = 0;
         do {
-            // Vector3.Slerp interpolates direction and length about the world origin. The final
-            // assignment lands exactly on position.
-            obj.position = Vector3.Slerp(obj.position, position, t);
+            // The final assignment lands exactly on position.
+            obj.position = Vector3.Lerp(obj.position, position, t);
             t += Time.deltaTime * 1;
             yield return new WaitForEndOfFrame();
         } while (t < 1);

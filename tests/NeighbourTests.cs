@@ -16,7 +16,7 @@ public class NeighbourTests : World
 
     /// <summary>
     /// The player at (0, 2, z), and the neighbour at the origin looking along z, with waypoints at
-    /// z = -10 and -20 and one at x = 20 inside an obstacle.
+    /// x = -10 and -20 on the line z = -10, and one at x = 20 inside an obstacle.
     /// </summary>
     void Level(float playerZ)
     {
@@ -33,8 +33,8 @@ public class NeighbourTests : World
         animator = o.AddComponent<Animator>();
         neighbour = o.AddComponent<NeighbourMovementsController>();
         neighbour.waypointsRoot = Make("Waypoints", 0, 0, 0).transform;
-        Make("A", 0, 0, -10, neighbour.waypointsRoot).AddComponent<Waypoint>();
-        Make("B", 0, 0, -20, neighbour.waypointsRoot).AddComponent<Waypoint>();
+        Make("A", -10, 0, -10, neighbour.waypointsRoot).AddComponent<Waypoint>();
+        Make("B", -20, 0, -10, neighbour.waypointsRoot).AddComponent<Waypoint>();
         Make("C", 20, 0, 0, neighbour.waypointsRoot).AddComponent<Waypoint>();
         Make("Locked room", 20, 0, 0).AddComponent<NavMeshObstacle>().radius = 1;
         foreach (var name in new[] { EventID.SpottedByNeighbor, EventID.LostPlayer, EventID.PlayerCatched })
@@ -64,7 +64,7 @@ public class NeighbourTests : World
         {
             Engine.Step(0.02f);
             Assert.NotEqual(20, agent.destination.x);
-            visited.Add(agent.destination.z);
+            visited.Add(agent.destination.x);
             fastest = Math.Max(fastest, animator.GetFloat("Speed"));
         }
         Assert.Equal(new HashSet<float> { -10, -20 }, visited);
@@ -272,6 +272,12 @@ public class NeighbourTests : World
         }
         EventDispatcher.Instance.Dispatch(EventID.SpottedByNeighbor);
         Assert.False(music.Source.isPlaying || music.enabled || bounds.enabled);
+        walker.transform.position = new Vector3(0, 0, 20);
+        EventDispatcher.Instance.Dispatch(EventID.LostPlayer);
+        Engine.Step(0.02f);
+        walker.transform.position = Vector3.zero;
+        Engine.Step(0.02f);
+        Assert.True(music.Source.isPlaying);
     }
 
     [Fact]

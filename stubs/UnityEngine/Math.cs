@@ -35,31 +35,9 @@ namespace UnityEngine
             return (a - b).magnitude;
         }
 
-        /// <summary>
-        /// Turns the direction of a toward that of b about the origin, and blends the lengths.
-        /// </summary>
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
-            t = Mathf.Clamp01(t);
-            float lengthA = a.magnitude, lengthB = b.magnitude;
-            if (lengthA < 1e-5f || lengthB < 1e-5f)
-            {
-                return a + (b - a) * t;
-            }
-            Vector3 from = a * (1 / lengthA), to = b * (1 / lengthB);
-            var axis = Cross(from, to);
-            if (axis.magnitude < 1e-5f)
-            {
-                if (Dot(from, to) > 0)
-                {
-                    return from * Mathf.Lerp(lengthA, lengthB, t);
-                }
-                axis = Cross(from, Math.Abs(from.x) < 0.9f ? new Vector3(1, 0, 0) : new Vector3(0, 1, 0));
-            }
-            axis = axis.normalized;
-            double angle = Math.Acos(Math.Clamp(Dot(from, to), -1, 1)) * t;
-            var direction = from * (float)Math.Cos(angle) + Cross(axis, from) * (float)Math.Sin(angle);
-            return direction * Mathf.Lerp(lengthA, lengthB, t);
+            return a + (b - a) * Mathf.Clamp01(t);
         }
 
         public override string ToString()

@@ -35,7 +35,7 @@ namespace UnityEngine
 
         public void Pause()
         {
-            _paused = isPlaying;
+            _paused = _paused || isPlaying;
             isPlaying = false;
         }
 
