@@ -158,11 +158,6 @@ namespace UnityEngine
     {
         public const float Infinity = float.PositiveInfinity;
 
-        public static float Abs(float f)
-        {
-            return Math.Abs(f);
-        }
-
         internal static float Clamp01(float t)
         {
             return Math.Clamp(t, 0, 1);
