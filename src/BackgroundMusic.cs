@@ -13,14 +13,14 @@ public class BackgroundMusic : MonoBehaviour, IEventListener
 
     public void AddEventHandlers()
     {
-        EventDispatcher.Instance.AddEventHandler("spotted_by_neighbor", OnSpottedByNeighbor);
-        EventDispatcher.Instance.AddEventHandler("lost_player", OnLostPlayer);
+        EventDispatcher.Instance.AddEventHandler(EventID.SpottedByNeighbor, OnSpottedByNeighbor);
+        EventDispatcher.Instance.AddEventHandler(EventID.LostPlayer, OnLostPlayer);
     }
 
     public void RemoveEventHandlers()
     {
-        EventDispatcher.Instance.RemoveEventHandler("spotted_by_neighbor", OnSpottedByNeighbor);
-        EventDispatcher.Instance.RemoveEventHandler("lost_player", OnLostPlayer);
+        EventDispatcher.Instance.RemoveEventHandler(EventID.SpottedByNeighbor, OnSpottedByNeighbor);
+        EventDispatcher.Instance.RemoveEventHandler(EventID.LostPlayer, OnLostPlayer);
     }
 
     // Use this for initialization

@@ -11,16 +11,16 @@ public class ChaseMusic : MonoBehaviour, IEventListener
 
     public void AddEventHandlers()
     {
-        EventDispatcher.Instance.AddEventHandler("spotted_by_neighbor", OnSpottedByEnemy);
-        EventDispatcher.Instance.AddEventHandler("player_catched", OnPlayerCatched);
-        EventDispatcher.Instance.AddEventHandler("lost_player", OnLostPlayer);
+        EventDispatcher.Instance.AddEventHandler(EventID.SpottedByNeighbor, OnSpottedByEnemy);
+        EventDispatcher.Instance.AddEventHandler(EventID.PlayerCatched, OnPlayerCatched);
+        EventDispatcher.Instance.AddEventHandler(EventID.LostPlayer, OnLostPlayer);
     }
 
     public void RemoveEventHandlers()
     {
-        EventDispatcher.Instance.RemoveEventHandler("spotted_by_neighbor", OnSpottedByEnemy);
-        EventDispatcher.Instance.RemoveEventHandler("player_catched", OnPlayerCatched);
-        EventDispatcher.Instance.RemoveEventHandler("lost_player", OnLostPlayer);
+        EventDispatcher.Instance.RemoveEventHandler(EventID.SpottedByNeighbor, OnSpottedByEnemy);
+        EventDispatcher.Instance.RemoveEventHandler(EventID.PlayerCatched, OnPlayerCatched);
+        EventDispatcher.Instance.RemoveEventHandler(EventID.LostPlayer, OnLostPlayer);
     }
 
     void OnSpottedByEnemy(EventArgs args)

@@ -13,16 +13,16 @@ public class NeighborSounds : MonoBehaviour, IEventListener
 
     public void AddEventHandlers()
     {
-        EventDispatcher.Instance.AddEventHandler("spotted_by_neighbor", OnSpottedByNeighbor);
-        EventDispatcher.Instance.AddEventHandler("player_catched", OnPlayerCatched);
-        EventDispatcher.Instance.AddEventHandler("neighbor_stop_sound", OnNeighborStop);
+        EventDispatcher.Instance.AddEventHandler(EventID.SpottedByNeighbor, OnSpottedByNeighbor);
+        EventDispatcher.Instance.AddEventHandler(EventID.PlayerCatched, OnPlayerCatched);
+        EventDispatcher.Instance.AddEventHandler(EventID.NeighborStopSound, OnNeighborStop);
     }
 
     public void RemoveEventHandlers()
     {
-        EventDispatcher.Instance.RemoveEventHandler("spotted_by_neighbor", OnSpottedByNeighbor);
-        EventDispatcher.Instance.RemoveEventHandler("player_catched", OnPlayerCatched);
-        EventDispatcher.Instance.RemoveEventHandler("neighbor_stop_sound", OnNeighborStop);
+        EventDispatcher.Instance.RemoveEventHandler(EventID.SpottedByNeighbor, OnSpottedByNeighbor);
+        EventDispatcher.Instance.RemoveEventHandler(EventID.PlayerCatched, OnPlayerCatched);
+        EventDispatcher.Instance.RemoveEventHandler(EventID.NeighborStopSound, OnNeighborStop);
     }
 
     void OnSpottedByNeighbor(System.EventArgs args)

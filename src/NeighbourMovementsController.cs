@@ -61,12 +61,12 @@ public class NeighbourMovementsController : MonoBehaviour, IEventListener
 
     public void AddEventHandlers()
     {
-        EventDispatcher.Instance.AddEventHandler("neighbor_in_wordrobe", OnPlayerInWardrobe);
+        EventDispatcher.Instance.AddEventHandler(EventID.PlayerInWardrobe, OnPlayerInWardrobe);
     }
 
     public void RemoveEventHandlers()
     {
-        EventDispatcher.Instance.RemoveEventHandler("neighbor_in_wordrobe", OnPlayerInWardrobe);
+        EventDispatcher.Instance.RemoveEventHandler(EventID.PlayerInWardrobe, OnPlayerInWardrobe);
     }
 
     /// <summary>
@@ -80,7 +80,7 @@ public class NeighbourMovementsController : MonoBehaviour, IEventListener
             _agent.speed = WalkSpeed;
             _anim.SetBool("Running", false);
             IsRunning = false;
-            EventDispatcher.Instance.Dispatch("lost_player");
+            EventDispatcher.Instance.Dispatch(EventID.LostPlayer);
 
             UpdateTarget();
         }
@@ -121,7 +121,7 @@ public class NeighbourMovementsController : MonoBehaviour, IEventListener
                 _agent.speed = WalkSpeed;
                 _anim.SetBool("Running", false);
                 IsRunning = false;
-                EventDispatcher.Instance.Dispatch("lost_player");
+                EventDispatcher.Instance.Dispatch(EventID.LostPlayer);
             }
         }
         else if (CanReach(_player.transform.position)) // преследование
@@ -136,7 +136,7 @@ public class NeighbourMovementsController : MonoBehaviour, IEventListener
                 _agent.speed = RunSpeed;
                 _anim.SetBool("Running", true);
                 IsRunning = true;
-                EventDispatcher.Instance.Dispatch("spotted_by_neighbor");
+                EventDispatcher.Instance.Dispatch(EventID.SpottedByNeighbor);
             }
         }
         else if (IsRunning)
@@ -144,7 +144,7 @@ public class NeighbourMovementsController : MonoBehaviour, IEventListener
             _agent.speed = WalkSpeed;
             _anim.SetBool("Running", false);
             IsRunning = false;
-            EventDispatcher.Instance.Dispatch("lost_player");
+            EventDispatcher.Instance.Dispatch(EventID.LostPlayer);
         }
     }
 
@@ -217,7 +217,7 @@ public class NeighbourMovementsController : MonoBehaviour, IEventListener
         // by player input.
         _player.GetComponent<CharacterController>().enabled = false;
         _player.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().enabled = false;
-        EventDispatcher.Instance.Dispatch("player_catched");
+        EventDispatcher.Instance.Dispatch(EventID.PlayerCatched);
     }
 
 
