@@ -14,9 +14,9 @@ public class Switch : MonoBehaviour {
     /// </summary>
     public void Use() {
         On = !On;
-        Vector3 vector3 = Button.localEulerAngles;
-        vector3.x = On ? OnAngle : OffAngle;
-        Button.localEulerAngles = vector3;
+        Vector3 rot = Button.localEulerAngles;
+        rot.x = On ? OnAngle : OffAngle;
+        Button.localEulerAngles = rot;
         Light.SetActive(On);
     }
 }
