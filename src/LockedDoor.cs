@@ -78,10 +78,10 @@ public class LockedDoor : MonoBehaviour {
         // routine and waits the same time.
         open = !open;
         float t = 0f;
-        while (t < (openingTimeMultiplier)) {
+        while (t < openingTimeMultiplier) {
             Vector3 rot = Hinge.transform.localEulerAngles;
             t += Time.deltaTime;
-            rot.y = open ? Mathf.LerpAngle(ClosedAngle, OpenAngle, t / (openingTimeMultiplier)) : Mathf.LerpAngle(OpenAngle, ClosedAngle, t / (openingTimeMultiplier));
+            rot.y = open ? Mathf.LerpAngle(ClosedAngle, OpenAngle, t / openingTimeMultiplier) : Mathf.LerpAngle(OpenAngle, ClosedAngle, t / openingTimeMultiplier);
             Hinge.transform.localEulerAngles = rot;
             yield return new WaitForEndOfFrame();
         }
