@@ -157,9 +157,7 @@ public class NeighbourMovementsController : MonoBehaviour, IEventListener
             var waypoint = _waypoints[UnityEngine.Random.Range(0, _waypoints.Count)];
             // CalculatePath returns true even for a partial path, so an unreachable waypoint can
             // still be chosen.
-            var result = _agent.CalculatePath(waypoint.transform.position, new NavMeshPath());
-
-            if (result)
+            if (_agent.CalculatePath(waypoint.transform.position, new NavMeshPath()))
             {
                 return waypoint;
             }
